@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class LeaderboardScreen : MonoBehaviour
+{
+    public static LeaderboardScreen instance = null;
+    void Awake()
+    {
+        if (instance != null)
+        {
+            Destroy(this.gameObject);
+        }
+
+        instance = this;
+    }
+
+    /// <summary>
+    /// Hides this panel without telling UIManager.
+    /// </summary>
+    public void HideLeaderboard()
+    {
+        gameObject.SetActive(false);
+    }
+}

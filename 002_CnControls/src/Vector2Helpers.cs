@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class Vector2Helpers {
+
+	// Use this for initialization
+	public Vector2Helpers ()
+	{
+		
+	}
+
+	/// <summary>
+	/// direction and radius are not used; the result is the unit vector from center's screen
+	/// position toward the mouse.
+	/// </summary>
+	public static Vector2 pointOnCircle(Vector2 center,Vector2 direction,float radius)
+	{
+		Vector3 mouseP = Camera.main.WorldToScreenPoint(center);
+		Vector3 finalPos = Input.mousePosition - mouseP;
+		Debug.DrawLine(center,finalPos,Color.red);
+		float angle = Mathf.Atan2(finalPos.y, finalPos.x) * Mathf.Rad2Deg;
+
+		Vector2 vec2Mouse = new Vector2(Mathf.Cos(angle * Mathf.Deg2Rad),Mathf.Sin(angle * Mathf.Deg2Rad));
+
+
+		return vec2Mouse;
+	}
+
+	public static Vector2 CalculateResultVector(Vector2 firstTouch, Vector2 SecondTouch){
+		Vector2 result = firstTouch - SecondTouch;
+		// Normalize gives a zero vector when the two touches coincide.
+		result.Normalize ();
+
+		return result;
+
+	}
+
+	/// <summary>
+	/// Same value as the distance between the points; argument order does not matter.
+	/// </summary>
+	public static float returnVectorMagnitude(Vector2 firstTouch, Vector2 SecondTouch){
+		float result = 1f;
+
+		Vector2 tempVertor;
+
+		tempVertor = firstTouch - SecondTouch;
+
+		result = Mathf.Sqrt (tempVertor.x * tempVertor.x + tempVertor.y * tempVertor.y);
+
+		return result;
+	}
+
+
+
+}
