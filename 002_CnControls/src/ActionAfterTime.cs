@@ -21,6 +21,23 @@ public class Act
 }
 
 [System.Serializable]
+public class ActivateOther : Act
+{
+    public float waitTimeBefore;
+    public GameObject other;
+
+    public override IEnumerator act()
+    {
+        yield return new WaitForSeconds(waitTimeBefore);
+        if(other != null)
+            other.SetActive(true);
+        else
+            Debug.Log("Please Assign Other");
+        yield break;
+    }
+}
+
+[System.Serializable]
 public class LoadSceneAsync : Act
 {
     public float waitTimeBefore;

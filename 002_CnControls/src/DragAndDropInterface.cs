@@ -10,4 +10,18 @@ public class DragAndDropInterface : MonoBehaviour
         
     }
 
+    /// <summary>
+    /// While dragged, the piece follows the pointer; let go, it is dropped where it is.
+    /// </summary>
+    void OnMouseDrag()
+    {
+        Vector3 pointer = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        transform.position = new Vector3(pointer.x, pointer.y, transform.position.z);
+    }
+
+    void OnMouseUp()
+    {
+        dropped(gameObject);
+    }
+
 }

@@ -158,9 +158,14 @@ public class FruitSpawner : MonoBehaviour
 
     private IEnumerator Spawn()
     {
-        // The target is read once when the routine starts, so later changes to totalFood do not
-        // affect this round.
+        // The target and the quotas are read once when the routine starts, so food delivered
+        // during this round does not lower them.
         int startAmount = GumManManager.instance.totalFood;
+        int proteinQuota = GumManManager.instance.proteinLeft;
+        int carbsQuota = GumManManager.instance.carbsLeft;
+        int vitaminsQuota = GumManManager.instance.vitaminsLeft;
+        int mineralsQuota = GumManManager.instance.mineralsLeft;
+        int fatsQuota = GumManManager.instance.fatsLeft;
         while (startAmount > spawnCount)
         {
             // The int upper bound is exclusive, so this yields 1 to 5, one per nutrient case
@@ -172,7 +177,7 @@ public class FruitSpawner : MonoBehaviour
                 case NutrionType.Protein:
                     // A type whose quota is already met still uses up this pass and its wait, so
                     // the last few items can take several intervals to appear.
-                    if (GumManManager.instance.proteinLeft > numberOfProteins)
+                    if (proteinQuota > numberOfProteins)
                     {
                         SpawnPoint spawnpointPro = getSpawnPoint();
                         spawnpointPro.spawn = Instantiate(Protein, spawnpointPro.getPosition(), Quaternion.identity);
@@ -182,7 +187,7 @@ public class FruitSpawner : MonoBehaviour
                     break;
 
                 case NutrionType.Carbs:
-                    if (GumManManager.instance.carbsLeft > numberOfCarbs)
+                    if (carbsQuota > numberOfCarbs)
                     {
                         SpawnPoint spawnpointCarb = getSpawnPoint();
                         spawnpointCarb.spawn = Instantiate(Carb, spawnpointCarb.getPosition(), Quaternion.identity);
@@ -192,7 +197,7 @@ public class FruitSpawner : MonoBehaviour
                     break;
 
                 case NutrionType.Vitamins:
-                    if (GumManManager.instance.vitaminsLeft > numberOfVitamins)
+                    if (vitaminsQuota > numberOfVitamins)
                     {
                         SpawnPoint spawnpointVit = getSpawnPoint();
                         spawnpointVit.spawn = Instantiate(Vitamin, spawnpointVit.getPosition(), Quaternion.identity);
@@ -202,7 +207,7 @@ public class FruitSpawner : MonoBehaviour
                     break;
 
                 case NutrionType.Minerals:
-                    if (GumManManager.instance.mineralsLeft > numberOfMinerals)
+                    if (mineralsQuota > numberOfMinerals)
                     {
                         SpawnPoint spawnpointMin = getSpawnPoint();
                         spawnpointMin.spawn = Instantiate(Mineral, spawnpointMin.getPosition(), Quaternion.identity);
@@ -212,7 +217,7 @@ public class FruitSpawner : MonoBehaviour
                     break;
 
                 case NutrionType.Fats:
-                    if (GumManManager.instance.fatsLeft > numberOfFats)
+                    if (fatsQuota > numberOfFats)
                     {
                         SpawnPoint spawnpointFat = getSpawnPoint();
                         spawnpointFat.spawn = Instantiate(Fat, spawnpointFat.getPosition(), Quaternion.identity);

@@ -246,9 +246,9 @@ public class GameManager : MonoBehaviour
     public void unlockNextLevel()
     {
         Debug.Log("new level unlocked");
-        // Grows only while the new count stays below RELEASED_LEVELS. With RELEASED_LEVELS 3: 1
-        // becomes 2, then 3 < 3 fails and it stays 2. With RELEASED_LEVELS 1 it stays 1.
-        if (NUM_COMPREHENSION_UNLOCKED_LEVELS + 1 < RELEASED_LEVELS)
+        // Grows up to RELEASED_LEVELS. With RELEASED_LEVELS 3: 1 becomes 2, then 3, and stays 3.
+        // With RELEASED_LEVELS 1 it stays 1.
+        if (NUM_COMPREHENSION_UNLOCKED_LEVELS + 1 <= RELEASED_LEVELS)
         {
 
             NUM_COMPREHENSION_UNLOCKED_LEVELS = NUM_COMPREHENSION_UNLOCKED_LEVELS + 1;
@@ -392,11 +392,11 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Reads ANANSE_LOCKED_TAG. A missing key returns false.
+    /// Reads LEVELS_LOCKED_TAG, which lockLevels and unlockLevels write. A missing key returns false.
     /// </summary>
     public bool checkLevelsLocked()
     {
-        if (PlayerPrefs.GetInt(ANANSE_LOCKED_TAG) == 0)
+        if (PlayerPrefs.GetInt(LEVELS_LOCKED_TAG) == 0)
         {
             return false;
         }
@@ -406,7 +406,7 @@ public class GameManager : MonoBehaviour
     public void unlockAnanseFamily()
     {
         ananseLocked = false;
-        // 0 means unlocked to both setUnlockLevels and checkLevelsLocked.
+        // 0 means unlocked to setUnlockLevels.
         PlayerPrefs.SetInt(ANANSE_LOCKED_TAG, 0);
     }
     public void lockLevels()

@@ -44,11 +44,13 @@ public class GameOverScreen : MonoBehaviour
     public void ShowLeaderboards()
     {
         instance.gameObject.SetActive(false);
+        UIManager.showLeaderboardScreen();
     }
 
     public void Exit()
     {
-        
+        instance.gameObject.SetActive(false);
+        UIManager.showStartScreen();
     }
 
 }

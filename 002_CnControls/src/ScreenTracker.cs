@@ -54,17 +54,15 @@ public class ScreenTracker : MonoBehaviour
         Debug.Log("ascebnd to Top");
         if (screenDepth > 1)
         {
-            for (int i = 1; i < screenObjects.Count; i++)
+            // Walks back from the top, so every screen above the first is hidden and removed.
+            for (int i = screenObjects.Count - 1; i >= 1; i--)
             {
                 screenObjects[i].SetActive(false);
                 screenObjects.RemoveAt(i);
             }
 
-            // Depth 0 sends the next descendDepth call straight to the quit-dialog branch.
-            screenDepth = 0;
-            currentScreenObject = screenObjects[screenDepth];
-            Debug.Log("number of screen objects is " + screenObjects.Count);
-            screenObjects.RemoveAt(screenObjects.Count - 1);
+            screenDepth = 1;
+            currentScreenObject = screenObjects[0];
             Debug.Log("number of screen objects is now " + screenObjects.Count);
             return;
         }

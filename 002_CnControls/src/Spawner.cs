@@ -3,7 +3,6 @@ using UnityEngine;
 public class Spawner : ManagerMonoBehaviour
 {
     public Spawnable[] spawnables;
-    private Coroutine spawnRoutine;
     public bool startOnStart = true;
 
 
@@ -28,7 +27,6 @@ public class Spawner : ManagerMonoBehaviour
 
     public override void stopManager()
     {
-        if (spawnRoutine != null)
-            StopCoroutine(spawnRoutine);
+        StopAllCoroutines();
     }
 }

@@ -60,6 +60,8 @@ public class SplashScreen : MonoBehaviour {
 
     public void startLoading()
     {
+        // The story has been shown or skipped, so later launches go straight to loading.
+        PlayerPrefs.SetInt(FIRST_PLAY_TAG, 1);
         StartCoroutine(LoadNextScene());
 
         // Setting the parent here is what starts the image sliding in Update; before startLoading

@@ -28,7 +28,7 @@ public class StartScreen : MonoBehaviour
         gameObject.SetActive(false);
     }
     public void toggleSound() {
-    
+        AudioManager.instance.toggleMute();
     }
 
     public void showLeaderboards() {

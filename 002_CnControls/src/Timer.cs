@@ -29,8 +29,8 @@ public class Timer : ManagerMonoBehaviour
     }
 
     /// <summary>
-    /// Each tick waits one second and then subtracts one. With a startTime of 60, time reaches -1
-    /// after 61 seconds.
+    /// Each tick waits one second and then subtracts one. With a startTime of 60, time reaches 0
+    /// after 60 seconds.
     /// </summary>
     IEnumerator startCountdown()
     {
@@ -50,8 +50,8 @@ public class Timer : ManagerMonoBehaviour
 
         string displayText = minutes + ":" + seconds;
 
-        // This runs on every tick for as long as time is below zero.
-        if (timeSeconds < 0)
+        // The round ends when the clock shows 0.
+        if (timeSeconds <= 0)
         {
             outOfTime();
         }

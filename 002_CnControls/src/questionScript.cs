@@ -262,8 +262,9 @@ public class questionScript : MonoBehaviour
 
     public void restart()
     {
-        // Takes back the tokens earned this run. localTokens itself is not reset here.
+        // Takes back the tokens earned this run, which starts a new run.
         setTokens(token - localTokens);
+        localTokens = 0;
         currentQue = 0;
         question.text = story[dictionKey].questions[currentQue].question;
     }
@@ -285,7 +286,7 @@ public class questionScript : MonoBehaviour
 
     public void loadScience()
     {
-        SceneManager.LoadSceneAsync("scienceactivity");
+        SceneManager.LoadSceneAsync("ScienceActivity");
     }
 
     public void getLevel()

@@ -203,6 +203,7 @@ public class scienceQuizScript : MonoBehaviour {
 	{
 		// For example, 12 tokens with 3 earned this run gives 9.
 		setTokens (token - localTokens);//set the reduced tokens
+		localTokens = 0;
 
 		currentQue = 0;
 		question.text = quiz[sceneName].questions [0].question;
