@@ -17,6 +17,12 @@ public abstract class EngineTest : IDisposable
 {
     protected readonly List<string> log = new List<string>();
     readonly List<string> exceptions = new List<string>();
+    static readonly Dictionary<string, Action> appScenes;
+
+    static EngineTest()
+    {
+        appScenes = new Dictionary<string, Action>(Scenes.builders);
+    }
 
     protected EngineTest()
     {
@@ -24,6 +30,9 @@ public abstract class EngineTest : IDisposable
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "tests", Guid.NewGuid().ToString());
         Application.logMessageReceived += Record;
         GameManager.RELEASED_LEVELS = 1;
+        Scenes.builders.Clear();
+        foreach (var scene in appScenes)
+            Scenes.builders[scene.Key] = scene.Value;
         Scenes.Register();
     }
 

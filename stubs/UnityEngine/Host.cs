@@ -227,7 +227,7 @@ namespace UnityEngine
                 Type t = f.FieldType;
                 if (t == typeof(string))
                     f.SetValue(target, "");
-                else if (t.IsArray)
+                else if (t.IsSZArray)
                     f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
                     f.SetValue(target, Activator.CreateInstance(t));
