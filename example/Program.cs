@@ -11,6 +11,7 @@ public static class Program
 {
     public static void Main()
     {
+        Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "example-" + Guid.NewGuid());
         Application.logMessageReceived += (message, stack, type) => Console.WriteLine("  log: " + message);
         Scenes.Register();
 
@@ -20,7 +21,7 @@ public static class Program
         Console.WriteLine(Scenes.Screen());
 
         Console.WriteLine("== level 1 chosen on the menu");
-        GameObject.Find("level1").GetComponent<Button>();
+        Console.WriteLine("level buttons usable: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<SetUnlocked>().Single().levelButtons.Select(b => b.name + " " + b.interactable)));
         GameManager.gameManager.loadLevel(1);
         Host.Seconds(1.5f);
         Console.WriteLine(Scenes.Screen());
@@ -33,6 +34,7 @@ public static class Program
             Host.Frames(1);
             Console.WriteLine(Scenes.Screen());
         }
+        Console.WriteLine("activity choice shown: " + (bool)GameObject.Find("select_activity"));
         reading.loadComprehension();
         Host.Frames(5);
 

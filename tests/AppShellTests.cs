@@ -82,6 +82,10 @@ public class AppShellTests : EngineTest
 
         menu.toggleContentLockedScreen();
         Assert.True(GameManager.gameManager.contentLockedScreen.activeSelf);
+        menu.returnHome();
+        Host.Seconds(1.2f);
+        Assert.NotSame(menu, One<StartUIManager>());
+        menu = One<StartUIManager>();
         menu.LoadScene(6);
         Host.Frames(1);
         Assert.Equal("AdinkraCards", Scene);

@@ -141,7 +141,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter }
+    public enum TextAnchor { UpperCenter = 1 }
 
     public class GUIStyleState
     {

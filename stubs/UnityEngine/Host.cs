@@ -361,7 +361,7 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
     }
 
-    public enum KeyCode { None, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { None, Return = 13, Escape = 27 }
 
     public static class Input
     {

@@ -120,8 +120,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random random = new System.Random();
-        public static void InitState(int seed) { random = new System.Random(seed); }
+        static readonly System.Random random = new System.Random();
         /// <summary>min inclusive, max exclusive.</summary>
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
         /// <summary>Both ends inclusive.</summary>
