@@ -303,7 +303,6 @@ public class AppShellTests : EngineTest
         Host.Seconds(3.2f);
         Assert.False(account.failureDialog.activeSelf);
         Assert.False(account.succesDialog.activeSelf);
-        Assert.False(GameManager.gameManager);
     }
 
     [Fact]

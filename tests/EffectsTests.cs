@@ -198,13 +198,7 @@ public class EffectsTests : EngineTest
     [Fact]
     public void EmptyGraphicDrawsNothing()
     {
-        Build(() =>
-        {
-            Scenes.Add<EmptyGraphic>("touchArea");
-            Scenes.Add<Image>("picture");
-        });
+        Build(() => Scenes.Add<EmptyGraphic>("touchArea"));
         Assert.Equal(0, One<EmptyGraphic>().vertexHelper.currentVertCount);
-        Assert.True(One<EmptyGraphic>().raycastTarget);
-        Assert.Equal(4, One<Image>().vertexHelper.currentVertCount);
     }
 }

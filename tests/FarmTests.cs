@@ -240,14 +240,6 @@ public class FarmTests : EngineTest
         Assert.Equal(0, movement.GetComponent<Animator>().speed);
     }
 
-    static GameObject Walker(GumManManager manager)
-    {
-        GameObject gumman = Scenes.Obj("gumman");
-        gumman.AddComponent<SpriteRenderer>();
-        gumman.AddComponent<WallAvoidance>();
-        return gumman;
-    }
-
     [Fact]
     public void GumManLoopsItsPathAndTurnsToFaceItsWay()
     {
@@ -255,7 +247,9 @@ public class FarmTests : EngineTest
         Build(() =>
         {
             Scenes.Obj("GumManManager").AddComponent<GumManManager>();
-            GameObject gumman = Walker(null);
+            GameObject gumman = Scenes.Obj("gumman");
+            gumman.AddComponent<SpriteRenderer>();
+            gumman.AddComponent<WallAvoidance>();
             walker = gumman.AddComponent<GummanMovement>();
             walker.pathNodes = new[] { new Vector2(2, 0), Vector2.zero };
             walker.lingerAtNodes = true;
