@@ -24,6 +24,7 @@ namespace UnityEngine
         internal static readonly List<(MonoBehaviour owner, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         internal static readonly List<(Object target, float at)> destroyQueue = new List<(Object, float)>();
         internal static readonly List<SceneLoad> loads = new List<SceneLoad>();
+        static readonly List<GameObject> assets = new List<GameObject>();
         internal static int frame;
         static int deferring;
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -61,8 +62,6 @@ namespace UnityEngine
             SceneManager.ClearHandlers();
             GUI.labels.Clear();
         }
-
-        static readonly List<GameObject> assets = new List<GameObject>();
 
         /// <summary>An object outside every scene, as a prefab is: it gets no messages and only its copies play.</summary>
         public static GameObject Prefab(string name)
