@@ -162,10 +162,10 @@ public static class Scenes
         script.match3UnlockedSound = Add<AudioSource>("match3UnlockedSound", page);
     }
 
-    /// <summary>Every active Text and popup of the scene, as the player sees it.</summary>
+    /// <summary>Every active Text of the scene that shows something, as the player sees it.</summary>
     public static string Screen()
     {
-        var shown = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.gameObject.activeInHierarchy && t.text != "")
+        var shown = UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.text != "")
             .Select(t => "  " + t.name + ": " + t.text);
         return "[" + SceneManager.GetActiveScene().name + "]\n" + string.Join("\n", shown);
     }

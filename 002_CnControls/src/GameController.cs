@@ -82,14 +82,20 @@ public class GameController : MonoBehaviour
     public bool SwapJewels(Vector2 first, Vector2 second)
     {
         int x1 = (int)first.x, y1 = (int)first.y, x2 = (int)second.x, y2 = (int)second.y;
-        if (Mathf.Abs(x1 - x2) + Mathf.Abs(y1 - y2) != 1 || !makesRow(x1, y1, x2, y2))
+        if (Mathf.Abs(x1 - x2) + Mathf.Abs(y1 - y2) != 1)
         {
             return false;
         }
 
         swap(x1, y1, x2, y2);
-        int points = 0;
         HashSet<Vector2> matched = findRows();
+        if (matched.Count == 0)
+        {
+            swap(x1, y1, x2, y2);
+            return false;
+        }
+
+        int points = 0;
         while (matched.Count > 0)
         {
             points += matched.Count * pointsPerJewel;
