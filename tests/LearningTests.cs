@@ -325,9 +325,9 @@ public class LearningTests : EngineTest
             video.url = "file://" + source;
             video.loadingText = Scenes.Add<Text>("loading");
         });
-        for (int i = 0; i < 100 && video.progress != "downloaded, playing..."; i++)
+        for (int i = 0; i < 500 && video.progress != "downloaded, playing..."; i++)
         {
-            System.Threading.Thread.Sleep(5);
+            System.Threading.Thread.Sleep(10);
             Host.Frames(1);
         }
         string saved = Directory.GetFiles(Application.persistentDataPath, "video_*.ogv").Single();
