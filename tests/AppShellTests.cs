@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -12,10 +13,14 @@ public class AppShellTests : EngineTest
     {
         Scenes.Open("Opening");
         Assert.True(Find("loadingDialog"));
+        Image bar = GameManager.gameManager.loadingScreen.loadingBar;
         Host.Seconds(0.9f);
-        Assert.Equal("Opening", Scene);
-        Host.Seconds(0.5f);
+        var fills = new List<float>();
+        for (int i = 0; i < 25 && Scene == "Opening"; i++, Host.Frames(1))
+            fills.Add(bar.fillAmount);
+        Assert.Contains(fills, f => f > 0 && f < 1);
         Assert.Equal("StartScenes", Scene);
+        Host.Frames(1);
         Assert.Equal("Level 1", TextOf("level"));
     }
 
@@ -94,7 +99,7 @@ public class AppShellTests : EngineTest
     [Fact]
     public void ComprehensionBeyondTheReleasedLevelsShowsTheContentLockedScreen()
     {
-        GameManager.RELEASED_LEVELS = 0;
+        PlayerPrefs.SetInt("compLevel", 2);
         Scenes.builders["Comprehension"] = () => Scenes.Manager();
         Scenes.Open("Comprehension");
         Assert.True(GameManager.gameManager.contentLockedScreen.activeSelf);
@@ -163,6 +168,11 @@ public class AppShellTests : EngineTest
         Assert.Equal(3, PlayerPrefs.GetInt("compLevel"));
         manager.unlockNextLevel();
         Assert.Equal(3, manager.NUM_COMPREHENSION_UNLOCKED_LEVELS);
+        manager.loadStartLevel();
+        Host.Seconds(1.2f);
+        Assert.NotSame(manager, GameManager.gameManager);
+        Assert.Equal(new[] { true, true, true, false, false }, One<SetUnlocked>().levelButtons.Select(b => b.interactable));
+        manager = GameManager.gameManager;
 
         manager.lockLevels();
         Assert.True(manager.checkLevelsLocked());

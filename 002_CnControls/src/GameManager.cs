@@ -197,11 +197,11 @@ public class GameManager : MonoBehaviour
         while (!async.isDone)
         {
 
-            // yield return async suspends until the load finishes, so this body normally runs
-            // once. progress only reaches about 0.9 before activation.
+            // One pass a frame, so the bar follows the load. progress only reaches about 0.9
+            // before activation.
             loadingScreen.loadingBar.fillAmount = async.progress;
             loadLevelDialog.levelRequestDialog.SetActive(false);
-            yield return async;
+            yield return null;
         }
 
         loadingScreen.loadingDialog.SetActive(false);
@@ -263,11 +263,7 @@ public class GameManager : MonoBehaviour
     }
     private void loadLevel()
     {
-        //this always resets levels once starts up. to be used only during testing.
-        PlayerPrefs.SetInt(LEVEL_NUM_DATA_TAG, 1);
-        NUM_COMPREHENSION_UNLOCKED_LEVELS = 1;
-      
-        // Reads back the 1 written just above, so the result is always 1.
+        // Reads the stored count; 1 when none is stored.
         NUM_COMPREHENSION_UNLOCKED_LEVELS = PlayerPrefs.GetInt(LEVEL_NUM_DATA_TAG, 1);
         Debug.Log("Load levels NUM_COMPREHENSION_UNLOCKED_LEVELS " + NUM_COMPREHENSION_UNLOCKED_LEVELS);
     }
@@ -294,7 +290,7 @@ public class GameManager : MonoBehaviour
         {
             levelsLocked = true;
         }
-        // This also resets the comprehension count through loadLevel().
+        // This also reads the comprehension count through loadLevel().
         loadLevel();
     }
 
