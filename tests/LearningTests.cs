@@ -204,18 +204,20 @@ public class LearningTests : EngineTest
         quiz.restart();
         quiz.restart();
         Assert.Equal(0, PlayerPrefs.GetInt("tokens"));
-        foreach (string answer in new[] { "Water", "Leaf", "Sunlight" })
+        foreach (string answer in new[] { "Water", "Leaf" })
         {
             quiz.checkAnswer(answer);
             quiz.nextQuestion();
         }
+        quiz.skip();
         Assert.True(Find("end"));
-        Assert.Equal("3", TextOf("tokens"));
+        Assert.Equal("2", TextOf("tokens"));
     }
 
     [Theory]
     [InlineData(2, "locked")]
     [InlineData(3, "end")]
+    [InlineData(4, "end")]
     public void AdinkraCardsStopAtTheUnlockedCount(int unlocked, string popup)
     {
         PlayerPrefs.SetInt("adinkra", unlocked);
@@ -223,7 +225,7 @@ public class LearningTests : EngineTest
         var cards = One<cardScript>();
         for (int i = 0; i < 3; i++)
             cards.nextStep();
-        Assert.Equal(unlocked - 1, cards.currentStep);
+        Assert.Equal(System.Math.Min(unlocked, 3) - 1, cards.currentStep);
         Assert.True(Find(popup));
         cards.restart();
         Assert.Equal("adinkrahene", cards.bgImage.sprite.name);
@@ -243,6 +245,12 @@ public class LearningTests : EngineTest
         Assert.True(Find("locked"));
         places.prevStep();
         Assert.Equal("kakum", places.bgImage.sprite.name);
+
+        PlayerPrefs.SetInt("tourism", 5);
+        for (int i = 0; i < 4; i++)
+            places.nextStep();
+        Assert.Equal(3, places.currentStep);
+        Assert.True(Find("end"));
     }
 
     [Fact]

@@ -108,8 +108,8 @@ public class cardScript : MonoBehaviour
         Debug.Log(level);
 
        // With 3 unlocked cards the player can reach steps 0 to 2; at step 2 the next press shows a
-       // popup instead of advancing.
-       if (currentStep >= Max_tokens - 1) //checks how many tokens the preson has gotten and compared it to how many card the scene has
+       // popup instead of advancing. With more unlocked than the scene holds, its last card does.
+       if (currentStep >= Max_tokens - 1 || currentStep >= ShowcardsMaxToken - 1) //checks how many tokens the preson has gotten and compared it to how many card the scene has
         {
             // "end" only when unlocked cards cover every sprite in the scene; otherwise more cards
             // remain locked.

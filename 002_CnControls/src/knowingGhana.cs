@@ -110,8 +110,8 @@ public class knowingGhana : MonoBehaviour
         int Max_tokens = GameManager.gameManager.getTourismNum();
         int ShowcardsMaxToken = imageSprites.Count;
         // With 4 unlocked places, steps 0 to 3 are reachable and pressing next on step 3 shows a
-        // popup.
-        if (currentStep >= Max_tokens - 1)//checks how many tokens the preson has gotten and compared it to how many card the scene has
+        // popup. With more unlocked than the scene holds, its last place does.
+        if (currentStep >= Max_tokens - 1 || currentStep >= ShowcardsMaxToken - 1)//checks how many tokens the preson has gotten and compared it to how many card the scene has
         {
             if (Max_tokens >= ShowcardsMaxToken)
             {

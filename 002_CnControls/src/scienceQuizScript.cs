@@ -275,8 +275,8 @@ public class scienceQuizScript : MonoBehaviour {
 	{
 		// Moves past the current question without awarding a token.
 		currentQue++;
-		nextQuestion ();
 		closePopups ();
+		nextQuestion ();
 	}
 
 	//loads the options from the data structure
