@@ -115,7 +115,12 @@ public class RecyclingTests : EngineTest
         Host.Frames(1);
         Assert.Equal("Test", Scene);
         Assert.True(Find("startScreen"));
+        Host.Frames(1);
         manager = RecyclingGameManager.recyclingGameManager;
+        manager.startGame();
+        Host.Seconds(1.1f);
+        Assert.Equal("0:4", TextOf("timer"));
+        Assert.Single(Pieces);
         manager.BackToStartMenu();
         Host.Frames(1);
         Assert.Equal(1, Time.timeScale);

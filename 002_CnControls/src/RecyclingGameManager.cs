@@ -113,6 +113,8 @@ public class RecyclingGameManager : MonoBehaviour
 
 	public void restartGame()
 	{
+		// As in BackToStartMenu: a restart from the pause menu would otherwise start frozen.
+		Time.timeScale = 1f;
 		UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
 	}
