@@ -136,10 +136,17 @@ public class FarmTests : EngineTest
         Host.Seconds(2);
         Assert.Equal(GameState.GameOver, manager.gameState);
 
+        One<GameOverScreen>().Exit();
+        One<StartScreen>().StartGame();
+        Host.Seconds(1.1f);
+        Deliver(2);
+        Assert.Equal(2, manager.currentLevel);
+        Touch(Touching("gumman", "GumMan"));
         One<GameOverScreen>().Retry();
         Host.Frames(1);
         Assert.Equal((1, 0, 2), (manager.currentLevel, manager.score, manager.totalFood));
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<Food>());
+        Assert.Equal(100, Player.instance.getController().movementSpeed);
         Host.Seconds(1.1f);
         Assert.Equal(GameState.Running, manager.gameState);
         Deliver(2);

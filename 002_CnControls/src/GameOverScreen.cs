@@ -47,9 +47,13 @@ public class GameOverScreen : MonoBehaviour
         UIManager.showLeaderboardScreen();
     }
 
+    /// <summary>
+    /// Resets the ended round, so the next one from the start screen starts as clean as Retry's.
+    /// </summary>
     public void Exit()
     {
         instance.gameObject.SetActive(false);
+        GumManManager.instance.Restart();
         UIManager.showStartScreen();
     }
 

@@ -34,6 +34,7 @@ class Player : MonoBehaviour
     public void Restart()
     {
         transform.position = startPosition;
+        controller.syncRequired = true;
 
         if(pickup != null){
             Destroy(pickup);

@@ -20,10 +20,12 @@ public class PlayerMovement : MonoBehaviour
 
 
     Vector3 lastPosition;
+    float startSpeed;
 
     void Start()
     {
         animator = GetComponent<Animator>();
+        startSpeed = movementSpeed;
         
         lastPosition = transform.position;
     }
@@ -100,7 +102,7 @@ public class PlayerMovement : MonoBehaviour
 
     /// <summary>
     /// Adds speed once per request; level 2 and level 3 each add speedIncreasePerLevel, e.g. 100
-    /// becomes 115 then 130.
+    /// becomes 115 then 130, and level 1 goes back to the starting speed.
     /// </summary>
     public void syncProgressionWithGameLevel(){
         if(syncRequired){
@@ -108,7 +110,7 @@ public class PlayerMovement : MonoBehaviour
             syncRequired = false;
             switch(GumManManager.instance.currentLevel){
                 case 1:
-                    movementSpeed = movementSpeed;
+                    movementSpeed = startSpeed;
                     break;
                 case 2:
                     movementSpeed += speedIncreasePerLevel;
