@@ -370,36 +370,73 @@ public class LearningTests : EngineTest
         Assert.Equal(Vector3.one, country.transform.localScale);
     }
 
+    static void Tap(GameController board, Vector2 cell)
+    {
+        Input.mousePosition = new Vector3(960 + cell.x * 108, 540 + cell.y * 108);
+        board.SendMessage("OnMouseDown");
+    }
+
+    static void AssertShown(GameController board)
+    {
+        Host.Frames(1);
+        Assert.Equal(64, Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith("jewel")));
+        for (int x = 0; x < 8; x++)
+            for (int y = 0; y < 8; y++)
+            {
+                Assert.Equal("jewel" + board.jewels[x, y] + "(Clone)", board.jewelObjects[x, y].name);
+                Assert.Equal(new Vector3(x, y), board.jewelObjects[x, y].transform.position);
+            }
+    }
+
     [Fact]
-    public void Match3SwapsScoreAndReachingTheTargetUnlocksCards()
+    public void Match3TapsSwapJewelsAndReachingTheTargetUnlocksCardsOnce()
     {
         GameController board = null;
         Build(() =>
         {
             Scenes.Manager();
+            Scenes.Obj("Main Camera").AddComponent<Camera>().tag = "MainCamera";
             var ui = Scenes.Obj("match3UI").AddComponent<Match3UI>();
             ui.requiredScore = 30;
             ui.scoreText = Scenes.Add<Text>("score");
             ui.scoreImage = Scenes.Add<Image>("scoreBar");
             ui.goToHomePanel = Scenes.Obj("home", null, false);
+            ui.levelCompleteDialog = Scenes.Obj("levelComplete", null, false);
             board = Scenes.Obj("board").AddComponent<GameController>();
+            board.jewelPrefabs = Enumerable.Range(0, 5).Select(kind => Host.Prefab("jewel" + kind)).ToArray();
             ui.match3Controller = board;
             board.match3UI = ui;
         });
         Assert.Equal("0/30", TextOf("score"));
-        int[,] before = (int[,])board.jewels.Clone();
-        Assert.False(board.SwapJewels(new Vector2(0, 0), new Vector2(2, 0)));
-        Assert.Equal(before, board.jewels);
+        AssertShown(board);
 
         board.match3UI.ShowClue();
-        Assert.True(board.SwapJewels(board.hintFrom, board.hintTo));
+        Vector2 from = board.hintFrom, to = board.hintTo;
+        Assert.Equal(new Vector3(1.5f, 1.5f, 1.5f), board.jewelObjects[(int)to.x, (int)to.y].transform.localScale);
+        int[,] before = (int[,])board.jewels.Clone();
+        Tap(board, new Vector2(from.x >= 4 ? 0 : 7, from.y));
+        Tap(board, from);
+        Assert.Equal(before, board.jewels);
+        Assert.False(Find("levelComplete"));
+        Tap(board, to);
         Assert.True(board.match3UI.score >= 30);
         Assert.Equal(board.match3UI.score + "/30", TextOf("score"));
+        Assert.True(Find("levelComplete"));
         Assert.Equal(2, GameManager.gameManager.getAdinkraNum());
         Assert.Equal(1, GameManager.gameManager.getTourismNum());
+        AssertShown(board);
+        Assert.Equal(Vector3.one, board.jewelObjects[(int)to.x, (int)to.y].transform.localScale);
+
+        board.match3UI.ShowClue();
+        int score = board.match3UI.score;
+        Tap(board, board.hintFrom);
+        Tap(board, board.hintTo);
+        Assert.Equal(score, board.match3UI.score);
+        Assert.Equal(2, GameManager.gameManager.getAdinkraNum());
 
         board.match3UI.RefreshBoard();
         Assert.NotEqual(before, board.jewels);
+        AssertShown(board);
         Host.Press(KeyCode.Escape);
         Host.Frames(1);
         Assert.True(Find("home"));

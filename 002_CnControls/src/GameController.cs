@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The match-3 board: the player swaps two neighbouring jewels, rows of three or more of a kind are
-/// cleared, the jewels above fall and the points go to Match3UI.
+/// The match-3 board: the player taps two neighbouring jewels to swap them, rows of three or more
+/// of a kind are cleared, the jewels above fall and the points go to Match3UI until its target.
 /// </summary>
 public class GameController : MonoBehaviour
 {
@@ -12,13 +12,22 @@ public class GameController : MonoBehaviour
     public int jewelKinds = 5;
     public int pointsPerJewel = 10;
     public Match3UI match3UI;
+    /// <summary>
+    /// One prefab for each kind of jewel, by kind.
+    /// </summary>
+    public GameObject[] jewelPrefabs;
 
     /// <summary>
     /// The kind of each jewel, column by row, with row 0 at the bottom.
     /// </summary>
     public int[,] jewels;
+    /// <summary>
+    /// The copy of its kind's prefab that each cell shows, one unit apart from the board's position.
+    /// </summary>
+    public GameObject[,] jewelObjects;
     public Vector2 hintFrom;
     public Vector2 hintTo;
+    private Vector2? picked;
 
     void Start()
     {
@@ -44,10 +53,31 @@ public class GameController : MonoBehaviour
                     || (y >= 2 && jewels[x, y - 1] == jewels[x, y] && jewels[x, y - 2] == jewels[x, y]));
             }
         }
+        showJewels();
     }
 
     /// <summary>
-    /// Picks one swap that would make a row of three and keeps it in hintFrom and hintTo.
+    /// The player's tap on the board: the first picks a jewel, a tap on its neighbour swaps the two,
+    /// and a tap on any other jewel picks that one instead.
+    /// </summary>
+    void OnMouseDown()
+    {
+        Vector3 pointer = Camera.main.ScreenToWorldPoint(Input.mousePosition) - transform.position;
+        Vector2 cell = new Vector2(Mathf.Clamp(Mathf.RoundToInt(pointer.x), 0, width - 1), Mathf.Clamp(Mathf.RoundToInt(pointer.y), 0, height - 1));
+        if (picked.HasValue && neighbours(picked.Value, cell))
+        {
+            SwapJewels(picked.Value, cell);
+            picked = null;
+        }
+        else
+        {
+            picked = cell;
+        }
+    }
+
+    /// <summary>
+    /// Picks one swap that would make a row of three, keeps it in hintFrom and hintTo and enlarges
+    /// its two jewels until the board is shown again after the next swap.
     /// </summary>
     public void ShowRandomHint()
     {
@@ -72,17 +102,20 @@ public class GameController : MonoBehaviour
         Vector2[] hint = moves[Random.Range(0, moves.Count)];
         hintFrom = hint[0];
         hintTo = hint[1];
+        jewelObjects[(int)hintFrom.x, (int)hintFrom.y].transform.localScale *= 1.5f;
+        jewelObjects[(int)hintTo.x, (int)hintTo.y].transform.localScale *= 1.5f;
         Debug.Log("hint: swap the jewels at " + hintFrom + " and " + hintTo);
     }
 
     /// <summary>
     /// The player's swap of two neighbouring jewels. A swap that makes no row is undone and
-    /// returns false.
+    /// returns false. Once the score reaches the target, the level complete dialog shows and the
+    /// board takes no more swaps.
     /// </summary>
     public bool SwapJewels(Vector2 first, Vector2 second)
     {
         int x1 = (int)first.x, y1 = (int)first.y, x2 = (int)second.x, y2 = (int)second.y;
-        if (Mathf.Abs(x1 - x2) + Mathf.Abs(y1 - y2) != 1)
+        if (match3UI.score >= match3UI.requiredScore || !neighbours(first, second))
         {
             return false;
         }
@@ -92,6 +125,7 @@ public class GameController : MonoBehaviour
         if (matched.Count == 0)
         {
             swap(x1, y1, x2, y2);
+            showJewels();
             return false;
         }
 
@@ -108,7 +142,37 @@ public class GameController : MonoBehaviour
         }
 
         match3UI.updateScore(points);
+        showJewels();
+        if (match3UI.score >= match3UI.requiredScore)
+        {
+            match3UI.levelCompleteDialog.SetActive(true);
+        }
         return true;
+    }
+
+    private bool neighbours(Vector2 first, Vector2 second)
+    {
+        return Mathf.Abs(first.x - second.x) + Mathf.Abs(first.y - second.y) == 1;
+    }
+
+    /// <summary>
+    /// Puts a copy of each cell's jewel prefab at its cell, in place of the copies shown before.
+    /// </summary>
+    private void showJewels()
+    {
+        if (jewelObjects != null)
+        {
+            foreach (GameObject jewel in jewelObjects)
+                Destroy(jewel);
+        }
+        jewelObjects = new GameObject[width, height];
+        for (int x = 0; x < width; x++)
+        {
+            for (int y = 0; y < height; y++)
+            {
+                jewelObjects[x, y] = Instantiate(jewelPrefabs[jewels[x, y]], transform.position + new Vector3(x, y, 0), Quaternion.identity);
+            }
+        }
     }
 
     private bool makesRow(int x1, int y1, int x2, int y2)

@@ -115,6 +115,8 @@ namespace UnityEngine
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static int Min(int a, int b) => Math.Min(a, b);
+        public static int Clamp(int value, int min, int max) => Math.Clamp(value, min, max);
+        public static int RoundToInt(float f) => (int)Math.Round(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
     }
 
