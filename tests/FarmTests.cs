@@ -184,6 +184,51 @@ public class FarmTests : EngineTest
         Assert.Equal(2, GumManManager.instance.currentLevel);
     }
 
+    [Fact]
+    public void ASecondCopyOfAFarmScreenLeavesTheFirstInCharge()
+    {
+        Build(Farm);
+        One<StartScreen>().StartGame();
+        Host.Seconds(1.1f);
+        Touch(Touching("gumman", "GumMan"));
+        GameOverScreen panel = One<GameOverScreen>();
+        panel.ShowLeaderboards();
+        One<LeaderboardScreen>().HideLeaderboard();
+        Object[] first = { InGameScreen.instance, UIManager.instance, GameOverScreen.instance, LeaderboardScreen.instance, FruitSpawner.instance, GumManManager.instance };
+        Object.Instantiate(InGameScreen.instance.gameObject);
+        GameObject copies = Scenes.Obj("copies");
+        foreach (System.Type type in first.Skip(1).Select(o => o.GetType()))
+            copies.AddComponent(type);
+        Host.Frames(1);
+        Assert.Equal(first, new Object[] { InGameScreen.instance, UIManager.instance, GameOverScreen.instance, LeaderboardScreen.instance, FruitSpawner.instance, GumManManager.instance });
+        panel.Retry();
+        Host.Seconds(1.1f);
+        Assert.Equal(GameState.Running, GumManManager.instance.gameState);
+    }
+
+    [Fact]
+    public void AShortColumnLeavesItsRowEmptyAndAFullFieldWaitsForAFreePlant()
+    {
+        Build(() =>
+        {
+            Farm();
+            Scenes.Obj("plant", Find("column0")).transform.position = new Vector3(0, 2);
+        });
+        GumManManager.instance.levels[0] = new Level { numberOfFats = 6, additionalTime = 60 };
+        One<StartScreen>().StartGame();
+        Host.Seconds(1.1f + 10);
+        Food[] field = Object.FindObjectsOfType<Food>();
+        Assert.Equal(5, field.Length);
+        Assert.Equal(5, field.Select(f => f.transform.position).Distinct().Count());
+        Deliver(6);
+        Assert.Equal(2, GumManManager.instance.currentLevel);
+        Host.Seconds(1.1f + 2);
+        Touch(Touching("gumman", "GumMan"));
+        One<GameOverScreen>().Retry();
+        Host.Frames(1);
+        Assert.Empty(Object.FindObjectsOfType<Food>());
+    }
+
     static DpadAxis Arrow(GameObject dpad, string axis, float value, Vector2 at)
     {
         var rect = Scenes.Obj(axis + value, dpad).AddComponent<RectTransform>();
@@ -219,6 +264,9 @@ public class FarmTests : EngineTest
         Assert.Equal(direction, Player.instance.GetComponent<Animator>().GetInteger("Direction"));
         Assert.Equal(new Vector2(dx, dy) * 2, body.velocity);
         Assert.Equal(new Vector2(dx, dy) * 0.2f, (Vector2)Player.instance.transform.position, new Vector2Comparer());
+        Time.timeScale = 0.5f;
+        Host.Frames(1);
+        Assert.Equal(new Vector2(dx, dy) * 2, body.velocity);
         dpad.OnPointerUp(new PointerEventData { pointerId = 4 });
         Host.Frames(1);
         Assert.NotEqual(Vector2.zero, body.velocity);

@@ -35,6 +35,7 @@ public class FruitSpawner : MonoBehaviour
         if (instance != null)
         {
             Destroy(gameObject);
+            return;
         }
         instance = this;
     }
@@ -63,7 +64,7 @@ public class FruitSpawner : MonoBehaviour
             // below; it also returns deeper descendants in depth-first order.
             Transform[] spawnTrans = plantColumns[x].GetComponentsInChildren<Transform>();
             Debug.Log("Number of SpawnPoints is: " + spawnTrans.Length);
-            for (int y = 0; y < longestColumn; y++)
+            for (int y = 0; y < longestColumn && y + 1 < spawnTrans.Length; y++)
             {
                 spawnPoints[x, y] = new SpawnPoint(spawnTrans[y + 1], offset); //should get the right column and id, they shouldnt be null
             }
@@ -74,7 +75,7 @@ public class FruitSpawner : MonoBehaviour
 
     /// <summary>
     /// Tries up to ten random cells and marks the first free one occupied. After ten misses it
-    /// returns the last cell tried, which may be occupied or null.
+    /// takes the first free cell in order, and returns null when none is free.
     /// </summary>
     private SpawnPoint getSpawnPoint()
     {
@@ -90,10 +91,18 @@ public class FruitSpawner : MonoBehaviour
             if (sp != null && !sp.isOccupied)
             {
                 sp.isOccupied = true;
-                break;
+                return sp;
             }
         }
-        return sp;
+        foreach (SpawnPoint point in spawnPoints)
+        {
+            if (point != null && !point.isOccupied)
+            {
+                point.isOccupied = true;
+                return point;
+            }
+        }
+        return null;
     }
 
     public void Reset()
@@ -125,7 +134,7 @@ public class FruitSpawner : MonoBehaviour
             {
                 // Only occupied points are compared, so a free point whose spawn was left set
                 // never matches.
-                if (spawnPoints[i, j].isOccupied)
+                if (spawnPoints[i, j] != null && spawnPoints[i, j].isOccupied)
                 {
                     // Stops at the first match; the point is freed but the object itself is not
                     // destroyed here.
@@ -147,7 +156,7 @@ public class FruitSpawner : MonoBehaviour
             for (int j = 0; j < longestColumn; j++)
             {
                 // Destroys the item but leaves the spawn reference on the freed point.
-                if (spawnPoints[i, j].isOccupied)
+                if (spawnPoints[i, j] != null && spawnPoints[i, j].isOccupied)
                 {
                     Destroy(spawnPoints[i, j].spawn);
                     spawnPoints[i, j].isOccupied = false;
@@ -175,11 +184,12 @@ public class FruitSpawner : MonoBehaviour
             switch (type)
             {
                 case NutrionType.Protein:
-                    // A type whose quota is already met still uses up this pass and its wait, so
-                    // the last few items can take several intervals to appear.
+                    // A type whose quota is already met, or a full field, still uses up this pass
+                    // and its wait, so the last few items can take several intervals to appear.
                     if (proteinQuota > numberOfProteins)
                     {
                         SpawnPoint spawnpointPro = getSpawnPoint();
+                        if (spawnpointPro == null) break;
                         spawnpointPro.spawn = Instantiate(Protein, spawnpointPro.getPosition(), Quaternion.identity);
                         numberOfProteins++;
                         spawnCount++;
@@ -190,6 +200,7 @@ public class FruitSpawner : MonoBehaviour
                     if (carbsQuota > numberOfCarbs)
                     {
                         SpawnPoint spawnpointCarb = getSpawnPoint();
+                        if (spawnpointCarb == null) break;
                         spawnpointCarb.spawn = Instantiate(Carb, spawnpointCarb.getPosition(), Quaternion.identity);
                         numberOfCarbs++;
                         spawnCount++;
@@ -200,6 +211,7 @@ public class FruitSpawner : MonoBehaviour
                     if (vitaminsQuota > numberOfVitamins)
                     {
                         SpawnPoint spawnpointVit = getSpawnPoint();
+                        if (spawnpointVit == null) break;
                         spawnpointVit.spawn = Instantiate(Vitamin, spawnpointVit.getPosition(), Quaternion.identity);
                         numberOfVitamins++;
                         spawnCount++;
@@ -210,6 +222,7 @@ public class FruitSpawner : MonoBehaviour
                     if (mineralsQuota > numberOfMinerals)
                     {
                         SpawnPoint spawnpointMin = getSpawnPoint();
+                        if (spawnpointMin == null) break;
                         spawnpointMin.spawn = Instantiate(Mineral, spawnpointMin.getPosition(), Quaternion.identity);
                         numberOfMinerals++;
                         spawnCount++;
@@ -220,6 +233,7 @@ public class FruitSpawner : MonoBehaviour
                     if (fatsQuota > numberOfFats)
                     {
                         SpawnPoint spawnpointFat = getSpawnPoint();
+                        if (spawnpointFat == null) break;
                         spawnpointFat.spawn = Instantiate(Fat, spawnpointFat.getPosition(), Quaternion.identity);
                         numberOfFats++;
                         spawnCount++;

@@ -14,6 +14,7 @@ public class GameOverScreen : MonoBehaviour
     {
         if (instance != null) {
             Destroy(this.gameObject);
+            return;
         }
             
         instance = this;

@@ -38,6 +38,7 @@ public class GumManManager : MonoBehaviour
         if (instance != null)
         {
             Destroy(this.gameObject);
+            return;
         }
 
         instance = this;

@@ -21,6 +21,7 @@ public class InGameScreen : MonoBehaviour
         if(instance != null)
         {
             Destroy(this.gameObject);
+            return;
         }
 
         instance = this;

@@ -8,6 +8,7 @@ public class LeaderboardScreen : MonoBehaviour
         if (instance != null)
         {
             Destroy(this.gameObject);
+            return;
         }
 
         instance = this;

@@ -22,7 +22,10 @@ class Player : MonoBehaviour
     void Awake()
     {
         if (instance != null)
-        Destroy(gameObject);
+        {
+            Destroy(gameObject);
+            return;
+        }
 
         instance = this;
 

@@ -53,16 +53,16 @@ public class PlayerMovement : MonoBehaviour
             if(horizontal > 0){
                 // right input
                 if(transform.position.x < absoluteHorizontalBoundary){
-                        // Speed is scaled by frame time, e.g. 100 * 0.016 gives about 1.6 units
-                        // per second of velocity at 60 fps.
-                        GetComponent<Rigidbody2D>().velocity = new Vector2(movementSpeed * Time.deltaTime, 0f);
+                        // Speed is scaled by the physics step, e.g. 100 * 0.02 gives 2 units per
+                        // second of velocity at any frame rate.
+                        GetComponent<Rigidbody2D>().velocity = new Vector2(movementSpeed * Time.fixedDeltaTime, 0f);
                         animator.SetInteger("Direction", 1);
                         animator.speed = 0.5f;
                     }
             } else if(horizontal < 0){
                 // left input
                 if(transform.position.x > -absoluteHorizontalBoundary){
-                    GetComponent<Rigidbody2D>().velocity = new Vector2(-movementSpeed * Time.deltaTime, 0f);
+                    GetComponent<Rigidbody2D>().velocity = new Vector2(-movementSpeed * Time.fixedDeltaTime, 0f);
                     animator.SetInteger("Direction", 3);
                     animator.speed = 0.5f;
                     }
@@ -71,14 +71,14 @@ public class PlayerMovement : MonoBehaviour
             if(vertical > 0){
                 // up input
                 if(transform.position.y < absoluteVerticalBoundary){
-                        GetComponent<Rigidbody2D>().velocity = new Vector2(GetComponent<Rigidbody2D>().velocity.x, movementSpeed * Time.deltaTime);
+                        GetComponent<Rigidbody2D>().velocity = new Vector2(GetComponent<Rigidbody2D>().velocity.x, movementSpeed * Time.fixedDeltaTime);
                         animator.SetInteger("Direction", 0);
                         animator.speed = 0.35f;
                     }
             } else if(vertical < 0){
                 // down input
                 if(transform.position.y > -absoluteVerticalBoundary){
-                    GetComponent<Rigidbody2D>().velocity = new Vector2(GetComponent<Rigidbody2D>().velocity.x, -movementSpeed * Time.deltaTime);
+                    GetComponent<Rigidbody2D>().velocity = new Vector2(GetComponent<Rigidbody2D>().velocity.x, -movementSpeed * Time.fixedDeltaTime);
                     animator.SetInteger("Direction", 2);
                     animator.speed = 0.35f;
                     }

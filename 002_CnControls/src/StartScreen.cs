@@ -11,6 +11,7 @@ public class StartScreen : MonoBehaviour
             
         if(instance != null) {
             Destroy(gameObject);
+            return;
         } 
             
         instance = this;

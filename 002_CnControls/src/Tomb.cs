@@ -16,6 +16,7 @@ public class Tomb : MonoBehaviour
     {
        if(instance != null) {
             Destroy(this.gameObject);
+            return;
         }
         instance = this;
 

@@ -20,6 +20,7 @@ public class UIManager : MonoBehaviour
     {
         if(instance != null) {
             Destroy(this.gameObject);
+            return;
         }
 
         instance = this;
