@@ -273,6 +273,16 @@ public class AppShellTests : EngineTest
         Host.Press(KeyCode.Escape);
         Host.Frames(1);
         Assert.False(tracker.quitGameDialog.activeSelf);
+
+        GameObject panel = Scenes.Dialog("panel");
+        toggle.toggleMoveIn(panel);
+        Assert.Equal(2, tracker.screenDepth);
+        toggle.toggleMoveOut(panel);
+        Assert.False(panel.GetComponent<GUIAnimFREE>().movedIn);
+        Assert.Equal(1, tracker.screenDepth);
+        toggle.simpleToggleActive(panel);
+        toggle.simpleToggleMoveOut(panel);
+        Assert.False(panel.GetComponent<GUIAnimFREE>().movedIn);
     }
 
     static useracc Account()
@@ -332,9 +342,10 @@ public class AppShellTests : EngineTest
         data.saveGameName = Path.Combine(Application.persistentDataPath, "save");
         data.highScore = 42;
         data.SaveLevelsData(LevelTypes.Comprehension, new LevelData(1, 2, 3));
-        data.highScore = 0;
+        data.SaveLevelsData(LevelTypes.SpellingBees, new LevelData(4, 50, 3));
+        data.highScore = data.lastComprehensionLevels = data.lastSpellingBeesLevels = 0;
         data.LoadLevelsData();
-        Assert.Equal(42, data.highScore);
+        Assert.Equal((50, 1, 4), (data.highScore, data.lastComprehensionLevels, data.lastSpellingBeesLevels));
 
         data.setLevelData(new LevelData(2, 30, 7));
         LevelData read = data.readBytesData(data.getLevelData());

@@ -56,22 +56,40 @@ public class GameData : MonoBehaviour
         gameData = this;
     }
     /// <summary>
-    /// Copies only highScore. If no save file exists, highScore takes whatever
-    /// SaveLoad.loadedGamedata already holds.
+    /// Copies highScore and the last level of each type. If no save file exists, they take
+    /// whatever SaveLoad.loadedGamedata already holds.
     /// </summary>
     public void LoadLevelsData()
     {
         SaveLoad.Load(saveGameName);
         GameData loadedData = SaveLoad.loadedGamedata;
         highScore = loadedData.highScore;
+        lastComprehensionLevels = loadedData.lastComprehensionLevels;
+        lastSpellingBeesLevels = loadedData.lastSpellingBeesLevels;
+        lastScienceDemoLevels = loadedData.lastScienceDemoLevels;
     }
     /// <summary>
-    /// Writes this component's serialized fields to the save file through SaveLoad.Save.
+    /// Keeps the level as the last of its type and its score if it beats highScore, then writes
+    /// this component's serialized fields to the save file through SaveLoad.Save.
     /// </summary>
     public void SaveLevelsData(LevelTypes levelType, LevelData levelData)
     {
         int levelNum = levelData.levelNumber;
         int coinAmount =  levelData.coinAmount;
+        switch (levelType)
+        {
+            case LevelTypes.Comprehension:
+                lastComprehensionLevels = levelNum;
+                break;
+            case LevelTypes.SpellingBees:
+                lastSpellingBeesLevels = levelNum;
+                break;
+            case LevelTypes.ScienceDemo:
+                lastScienceDemoLevels = levelNum;
+                break;
+        }
+        if (levelData.score > highScore)
+            highScore = levelData.score;
         
         SaveLoad.Save(this);
     }

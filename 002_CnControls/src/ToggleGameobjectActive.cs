@@ -44,7 +44,7 @@ public class ToggleGameobjectActive : MonoBehaviour
     /// </summary>
     public void toggleMoveOut(GameObject gameobject)
     {
-        if (gameobject.activeInHierarchy)
+        if (gameobject.activeInHierarchy == false)
         {
             gameobject.SetActive(true);
             gameobject.GetComponent<GUIAnimFREE>().MoveIn();
@@ -94,7 +94,7 @@ public class ToggleGameobjectActive : MonoBehaviour
 
     public void simpleToggleMoveOut(GameObject gameobject)
     {
-        if (gameobject.activeInHierarchy)
+        if (gameobject.activeInHierarchy == false)
         {
             gameobject.SetActive(true);
             gameobject.GetComponent<GUIAnimFREE>().MoveIn();
