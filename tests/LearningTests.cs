@@ -141,11 +141,14 @@ public class LearningTests : EngineTest
         PlayerPrefs.SetInt("tokens", 10);
         questionScript quiz = Questions();
         quiz.checkAnswer("His wisdom");
+        quiz.nextQuestion();
         quiz.checkAnswer("Forest");
         quiz.restart();
         quiz.restart();
         Assert.Equal(10, quiz.token);
         Assert.Equal("What did Father Ananse hide in the pot?", quiz.question.text);
+        Assert.Equal("His wisdom", Find("optionB").transform.Find("Text").GetComponent<Text>().text);
+        Assert.True(Find("optionB").GetComponent<Button>().interactable);
 
         foreach (string answer in new[] { "His wisdom", "Forest", "Ntikuma", "A great rock", "Men" })
         {
@@ -200,10 +203,14 @@ public class LearningTests : EngineTest
         quiz.checkAnswer("Sand");
         Assert.True(Find("incorrect"));
         quiz.checkAnswer("water");
-        Assert.Equal(1, PlayerPrefs.GetInt("tokens"));
+        quiz.nextQuestion();
+        quiz.checkAnswer("Leaf");
+        Assert.Equal(2, PlayerPrefs.GetInt("tokens"));
         quiz.restart();
         quiz.restart();
         Assert.Equal(0, PlayerPrefs.GetInt("tokens"));
+        Assert.Equal("Water", Find("optionB").transform.Find("Text").GetComponent<Text>().text);
+        Assert.True(Find("optionB").GetComponent<Button>().interactable);
         foreach (string answer in new[] { "Water", "Leaf" })
         {
             quiz.checkAnswer(answer);
@@ -281,7 +288,7 @@ public class LearningTests : EngineTest
 
         bee.inputText.text = "";
         bee.buttonpressed();
-        Assert.Equal("Type answer here", bee.inputText.text);
+        Assert.Equal(("", "Type answer here"), (bee.inputText.text, ((Text)bee.inputText.placeholder).text));
         bee.inputText.text = "wrong";
         bee.checkWord();
         Assert.Equal(word, bee.currentWordItem);
@@ -432,6 +439,7 @@ public class LearningTests : EngineTest
         Tap(board, board.hintFrom);
         Tap(board, board.hintTo);
         Assert.Equal(score, board.match3UI.score);
+        board.match3UI.updateScore();
         Assert.Equal(2, GameManager.gameManager.getAdinkraNum());
 
         board.match3UI.RefreshBoard();

@@ -43,7 +43,8 @@ public class Match3UI : MonoBehaviour
 
     /// <summary>
     /// Adds to the running score and redraws the text and fill bar. With the default 0 it only
-    /// redraws. Example: 250 of 1000 shows "250/1000" with the bar a quarter full.
+    /// redraws. Example: 250 of 1000 shows "250/1000" with the bar a quarter full. The level is
+    /// complete once, by the update that reaches requiredScore.
     /// </summary>
     public void updateScore(int addScore = 0)
     {
@@ -51,7 +52,7 @@ public class Match3UI : MonoBehaviour
         scoreText.text = score.ToString() + "/" + requiredScore.ToString();
         scoreImage.fillAmount = (float)score / (float)requiredScore;
 
-        if(score >= requiredScore)
+        if(score >= requiredScore && score - addScore < requiredScore)
         {
             levelComplete();
         }

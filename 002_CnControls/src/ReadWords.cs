@@ -125,7 +125,7 @@ public class ReadWords : MonoBehaviour
         }
         else
         {
-            Debug.Log(spellingWords[0].ToString() + " file not found");
+            Debug.Log(currentWordItem + " file not found");
         }
 
 
@@ -208,7 +208,7 @@ public class ReadWords : MonoBehaviour
                 }
                 else
                 {
-                    Debug.Log(spellingWords[0].ToString() + " file not found");
+                    Debug.Log(currentWordItem + " file not found");
                 }
                 // A wrong answer repeats the same word.
                 Spell(currentWord);
@@ -216,7 +216,7 @@ public class ReadWords : MonoBehaviour
         }
         else
         {
-            inputText.text = "Type answer here";
+            inputText.placeholder.GetComponent<Text>().text = "Type answer here";
         }
     }
 

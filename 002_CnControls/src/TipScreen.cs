@@ -42,7 +42,8 @@ public class TipScreen : MonoBehaviour
         }
         else
         {
-            Destroy(instance);
+            Destroy(gameObject);
+            return;
         }
 
         //  for ThreatInformation Scene

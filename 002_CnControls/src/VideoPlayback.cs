@@ -47,6 +47,12 @@ public class VideoPlayback : MonoBehaviour{
             loadingText.text = "loading " + (wwData.progress * 100).ToString() + "% done";
             yield return null; //wait while percent % gets bigger each frame	
         }
+        if (!string.IsNullOrEmpty(wwData.error)) //a failed download is neither saved nor played
+        {
+            loadingText.text = wwData.error;
+            wwData.Dispose();
+            yield break;
+        }
         string fullPath; //then, we save our video to a local file
         switch (currentDeviceType)  //playback is different on devices. Editor runs the app on a computer, Android is obvious, IOS means iphone and so on
         {
@@ -64,6 +70,7 @@ public class VideoPlayback : MonoBehaviour{
                 break;
         }
         File.WriteAllBytes(fullPath, wwData.bytes); //write the bytes of the video WWW data class to a local actual file on phone
+        wwData.Dispose();
         progress = "downloaded, playing...";
 
         StartCoroutine(loadAndPlay(fullPath));  //once done, call loadAndPlay with file path for our new video, to play it

@@ -267,6 +267,8 @@ public class questionScript : MonoBehaviour
         localTokens = 0;
         currentQue = 0;
         question.text = story[dictionKey].questions[currentQue].question;
+        loadMcqs();
+        makeInteractable("check");
     }
 
     // changing background textures

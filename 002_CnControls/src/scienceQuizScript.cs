@@ -207,6 +207,8 @@ public class scienceQuizScript : MonoBehaviour {
 
 		currentQue = 0;
 		question.text = quiz[sceneName].questions [0].question;
+		loadMcqs ();
+		makeInteractable ("check");
 	}
 
 	public void sceneHandler()

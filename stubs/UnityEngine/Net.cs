@@ -83,7 +83,7 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly Task<(long code, byte[] body)> request;
 
@@ -93,6 +93,8 @@ namespace UnityEngine
         public float progress => isDone ? 1 : 0;
         public byte[] bytes => request.IsCompletedSuccessfully ? request.Result.body : new byte[0];
         public string error => request.IsFaulted ? request.Exception.GetBaseException().Message : null;
+
+        public void Dispose() { }
     }
 
     /// <summary>A plain local sign-in: the local player is signed in, and scores are kept here.</summary>
