@@ -69,7 +69,12 @@ public class RecyclingTests : EngineTest
         Assert.Equal(Vector3.zero, piece.GetComponent<Rigidbody>().velocity);
 
         Host.Seconds(1);
-        Sort(Pieces.Single(), "PlasticBin");
+        piece = Pieces.Single();
+        piece.SendMessage("OnTriggerEnter", Find("PaperBin").GetComponent<Collider>());
+        piece.SendMessage("OnTriggerExit", Find("PaperBin").GetComponent<Collider>());
+        piece.SendMessage("OnMouseUp");
+        Assert.True(piece.gameObject.activeSelf);
+        Sort(piece, "PlasticBin");
         Assert.Equal(0.5f, Find("robot").GetComponent<Image>().fillAmount);
         Host.Seconds(1);
         Sort(Pieces.Single(), "PlasticBin");

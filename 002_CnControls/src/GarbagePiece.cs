@@ -18,6 +18,15 @@ public class GarbagePiece : DragAndDropInterface
 		}
 	}
 
+	// A bin that the piece is dragged away from is no longer its target.
+	public void OnTriggerExit(Collider other)
+	{
+		if (other.gameObject == garbageBinObject)
+		{
+			garbageBinObject = null;
+		}
+	}
+
 	//on dropped put this object into the game bin
 
 	public override void dropped(GameObject droppedItem)
