@@ -57,13 +57,14 @@ public class StoryNarrator : MonoBehaviour
 		for (; ; )
 		{
 			Debug.Log("message length is "+ text.Length);
-			if (text.Length == 0)
+			if (text.Length == 0 && storyIterator + 1 < messageList.Count)
 			{
 				Debug.Log("zero length");
 				currentPosition = 0;
 				storyIterator += 1;
 
-				// An empty message types nothing and only waits its waitTime before the next one.
+				// An empty message types nothing and only waits its waitTime before the next one; an
+				// empty last message ends the story as a typed one does below.
 				yield return new WaitForSeconds(currentMesage.waitTime);
 
 				readMessage();
@@ -99,7 +100,7 @@ public class StoryNarrator : MonoBehaviour
 						break;
 				}
 			}
-			else if (text.Length > 0 && currentPosition >= text.Length)
+			else if (currentPosition >= text.Length)
 			{
 				Debug.Log("ender..");
 				currentPosition = 0;
