@@ -261,7 +261,7 @@ public class GameManager : MonoBehaviour
     {
         PlayerPrefs.SetInt(LEVEL_NUM_DATA_TAG, NUM_COMPREHENSION_UNLOCKED_LEVELS);
     }
-    private void loadLevel()
+    private void loadLevels()
     {
         // Reads the stored count; 1 when none is stored.
         NUM_COMPREHENSION_UNLOCKED_LEVELS = PlayerPrefs.GetInt(LEVEL_NUM_DATA_TAG, 1);
@@ -290,8 +290,8 @@ public class GameManager : MonoBehaviour
         {
             levelsLocked = true;
         }
-        // This also reads the comprehension count through loadLevel().
-        loadLevel();
+        // This also reads the comprehension count through loadLevels().
+        loadLevels();
     }
 
     //coins methods
@@ -478,18 +478,16 @@ public class GameManager : MonoBehaviour
 
     public void unlockAdinkraTourismCard(int addAmount = 1)
     {
-        // adinkraCoins holds the tourism count and tourismCoins the adinkra count. Each is saved
-        // back under its own key, so both totals rise by addAmount.
-        int adinkraCoins = getTourismNum();
-        int tourismCoins = getAdinkraNum();
+        int tourismCoins = getTourismNum();
+        int adinkraCoins = getAdinkraNum();
         
-        adinkraCoins = adinkraCoins + addAmount;
         tourismCoins = tourismCoins + addAmount;
-        Debug.Log("you have unlocked " + tourismCoins + " adinkra cards and " + adinkraCoins + " tourism cards in total!");
+        adinkraCoins = adinkraCoins + addAmount;
+        Debug.Log("you have unlocked " + adinkraCoins + " adinkra cards and " + tourismCoins + " tourism cards in total!");
         StartCoroutine(showUnlockedAdinkraTourismCoroutine());
-        saveTourismCards(adinkraCoins);
+        saveTourismCards(tourismCoins);
         // Saved before reporting so the leaderboards get the new totals.
-        saveAdinkraCards(tourismCoins);
+        saveAdinkraCards(adinkraCoins);
         // report to leaderboards
         reportLeaderBoardsScore();
     }

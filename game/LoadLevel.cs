@@ -7,7 +7,7 @@ public class LoadLevel{
 	public GameObject levelRequestDialog;
 	public Text levelText;
 	//String parameter with default value
-	public void showDiagram(string requestText = "Do you want to go to the next level")
+	public void showDialog(string requestText = "Do you want to go to the next level")
 	{
         // Opens the prompt. loadLevelAsync hides levelRequestDialog again while a scene loads.
         levelRequestDialog.SetActive(true);

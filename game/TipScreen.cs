@@ -111,7 +111,7 @@ public class TipScreen : MonoBehaviour
     /// Types one character per delay. A period adds 0.12s and a comma adds 0.037s. "Hi." with a
     /// delay of .05 takes .05 + .05 + .12, then stays up 4s before closing.
     /// </summary>
-    IEnumerator sayText(string stringArray)
+    IEnumerator sayText(string message)
     {
         int currentPosition = 0;
         string Message = string.Empty;
@@ -120,9 +120,9 @@ public class TipScreen : MonoBehaviour
         {
             // An empty message never reaches the close branch, so the screen stays open and the
             // loop keeps waiting.
-            if (currentPosition < stringArray.Length)
+            if (currentPosition < message.Length)
             {
-                string newText =  stringArray[currentPosition].ToString();
+                string newText =  message[currentPosition].ToString();
                 messageText.text += newText;
 
                 if (newText == ".")          //slow down her speed if it will play a period in a syllabel
@@ -138,7 +138,7 @@ public class TipScreen : MonoBehaviour
                 currentPosition++;
 
                 // close the tip screen once the text has finished playing
-                if (currentPosition == stringArray.Length)
+                if (currentPosition == message.Length)
                 {
                     // The finished text stays visible for 4 seconds before the screen closes.
                     yield return new WaitForSeconds(4);     

@@ -14,8 +14,8 @@ public class Vector2Helpers {
 	/// </summary>
 	public static Vector2 pointOnCircle(Vector2 center,Vector2 direction,float radius)
 	{
-		Vector3 mouseP = Camera.main.WorldToScreenPoint(center);
-		Vector3 finalPos = Input.mousePosition - mouseP;
+		Vector3 centerOnScreen = Camera.main.WorldToScreenPoint(center);
+		Vector3 finalPos = Input.mousePosition - centerOnScreen;
 		Debug.DrawLine(center,finalPos,Color.red);
 		float angle = Mathf.Atan2(finalPos.y, finalPos.x) * Mathf.Rad2Deg;
 

@@ -36,7 +36,7 @@ public class cardScript : MonoBehaviour
     /// Order matters: objects[0] is the "end" panel and objects[1] the "locked" panel, matching the
     /// indexes used in popups().
     /// </summary>
-    private string[] array = { "end", "locked" };
+    private string[] popupNames = { "end", "locked" };
     private List<GameObject> objects = new List<GameObject>();
     private GameObject panel;
 
@@ -48,7 +48,7 @@ public class cardScript : MonoBehaviour
         // The container must be active first, otherwise GameObject.Find cannot see the child
         // panels to hide them.
         popup.SetActive(true);
-        foreach (string child in array)
+        foreach (string child in popupNames)
         {
             if (GameObject.Find(child) != null)
             {
@@ -81,7 +81,7 @@ public class cardScript : MonoBehaviour
         // Must run while "popups" and its children are still active; each is cached here because
         // Find would miss them once hidden.
         popup = GameObject.Find("popups");
-        foreach (string child in array)
+        foreach (string child in popupNames)
         {
             objects.Add(GameObject.Find(child));
             GameObject.Find(child).SetActive(false);

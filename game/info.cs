@@ -111,14 +111,14 @@ public class info : MonoBehaviour
                 this.guiStyleFore
             );
         }
-        float x_2;
-        float y_2;
+        float moreinfoX;
+        float moreinfoY;
         if (this.moreinfo != string.Empty)
         {
-            x_2 = Event.current.mousePosition.x;
-            y_2 = Event.current.mousePosition.y;
+            moreinfoX = Event.current.mousePosition.x;
+            moreinfoY = Event.current.mousePosition.y;
             GUI.Label(
-                new Rect(x_2 - 150f, y_2 + 60f, 300f, 60f), 
+                new Rect(moreinfoX - 150f, moreinfoY + 60f, 300f, 60f), 
                 this.moreinfo, 
                 this.guiStyleBack
             );

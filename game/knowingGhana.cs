@@ -34,7 +34,7 @@ public class knowingGhana : MonoBehaviour
 
     private GameObject continueBtn;
     private GameObject activityPopup;
-    private string[] array = { "end", "locked" };
+    private string[] popupNames = { "end", "locked" };
     private List<GameObject> objects = new List<GameObject>();
     private GameObject panel;
 
@@ -53,7 +53,7 @@ public class knowingGhana : MonoBehaviour
     public void popups(string type)
     {
         popup.SetActive(true);
-        foreach (string child in array)
+        foreach (string child in popupNames)
         {
             if (GameObject.Find(child) != null)
             {
@@ -82,7 +82,7 @@ public class knowingGhana : MonoBehaviour
     public void disablePopups()
     {
         popup = GameObject.Find("popups");
-        foreach (string child in array)
+        foreach (string child in popupNames)
         {
             objects.Add(GameObject.Find(child));
             GameObject.Find(child).SetActive(false);

@@ -38,7 +38,7 @@ public class passageScript : MonoBehaviour
     /// Informational only: popups() reads the inspector-assigned objects list, so objects[0] must
     /// be select_activity and objects[1] headphones.
     /// </summary>
-    private string[] array = { "select_activity", "headphones" };
+    private string[] popupNames = { "select_activity", "headphones" };
     public List<GameObject> objects = new List<GameObject>();
 
     public PassageQuiz.Quizzes stories;

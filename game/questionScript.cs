@@ -47,7 +47,7 @@ public class questionScript : MonoBehaviour
     /// Order sets the objects indexes used in popups(): correct 0, incorrect 1, level_complete 2,
     /// level_unlocked 3, match3_unlocked 4.
     /// </summary>
-    private string[] array = { "correct", "incorrect", "level_complete", "level_unlocked", "match3_unlocked" };
+    private string[] popupNames = { "correct", "incorrect", "level_complete", "level_unlocked", "match3_unlocked" };
     private List<GameObject> objects = new List<GameObject>();
     private Dictionary<string, PassageQuiz.SingleQuiz> story = new Dictionary<string, PassageQuiz.SingleQuiz>();
 
@@ -74,7 +74,7 @@ public class questionScript : MonoBehaviour
         public void popups(string type)
     {
         popup.SetActive(true);
-        foreach (string child in array)
+        foreach (string child in popupNames)
         {
             if (GameObject.Find(child) != null)
             {
@@ -331,7 +331,7 @@ public class questionScript : MonoBehaviour
     public void disablePopups()
     {
         popup = GameObject.Find("popups");
-        foreach (string child in array)
+        foreach (string child in popupNames)
         {
             objects.Add(GameObject.Find(child));
             GameObject.Find(child).SetActive(false);

@@ -39,7 +39,7 @@ public class scienceQuizScript : MonoBehaviour {
 	public GameObject restartBtn;
 	private string sceneName;
 
-	private string[] array = { "correct", "incorrect", "level_complete", "level_unlocked", "end" };
+	private string[] popupNames = { "correct", "incorrect", "level_complete", "level_unlocked", "end" };
 	private Dictionary<string, ScienceQuiz.SingleQuiz> quiz = new Dictionary<string, ScienceQuiz.SingleQuiz>();
 	private List<GameObject> objects = new List<GameObject>();
 
@@ -52,7 +52,7 @@ public class scienceQuizScript : MonoBehaviour {
 	{
 		popup.SetActive (true);
 
-		foreach (var a in array) {
+		foreach (var a in popupNames) {
 
 			if(GameObject.Find(a) != null)
 				GameObject.Find(a).SetActive(false);
@@ -250,7 +250,7 @@ public class scienceQuizScript : MonoBehaviour {
 	{
 		popup = GameObject.Find ("popups");
 
-		foreach (var a in array) {
+		foreach (var a in popupNames) {
 
 			objects.Add (GameObject.Find (a));
 			GameObject.Find (a).SetActive (false);

@@ -35,7 +35,7 @@ public class scienceactivityScript : MonoBehaviour {
 	private GameObject continueBtn;
 	private GameObject activityPopup;
 	private GameObject panel;
-	private string[] array = { "correct", "incorrect", "level_complete", "level_unlocked"};
+	private string[] popupNames = { "correct", "incorrect", "level_complete", "level_unlocked"};
 	private List<GameObject> objects = new List<GameObject>();
 
 	public GameObject scienceQues;
@@ -52,15 +52,15 @@ public class scienceactivityScript : MonoBehaviour {
 	};
 
 	/// <summary>
-	/// The indices into objects follow the order of array, so disablePopups must have run first.
-	/// GameObject.Find skips inactive objects, so only the popup child still showing is hidden
-	/// here.
+	/// The indices into objects follow the order of popupNames, so disablePopups must have run
+	/// first. GameObject.Find skips inactive objects, so only the popup child still showing is
+	/// hidden here.
 	/// </summary>
 	public void popups(string type)
 	{
 		popup.SetActive (true);
 
-		foreach (var a in array) {
+		foreach (var a in popupNames) {
 
 			if(GameObject.Find(a) != null)
 				GameObject.Find(a).SetActive(false);
@@ -108,7 +108,7 @@ public class scienceactivityScript : MonoBehaviour {
 	{
 		popup = GameObject.Find ("popups");
 
-		foreach (var a in array) {
+		foreach (var a in popupNames) {
 
 			objects.Add (GameObject.Find (a));
 			GameObject.Find (a).SetActive (false);
