@@ -75,7 +75,6 @@ public class GameData : MonoBehaviour
     public void SaveLevelsData(LevelTypes levelType, LevelData levelData)
     {
         int levelNum = levelData.levelNumber;
-        int coinAmount =  levelData.coinAmount;
         switch (levelType)
         {
             case LevelTypes.Comprehension:
@@ -117,15 +116,12 @@ public class GameData : MonoBehaviour
 
     public byte[] writeBytesData(LevelData levelData)
     {
-        byte[] serializedData = null;
         using (MemoryStream stream = new MemoryStream())
         {
             XmlSerializer ser = new XmlSerializer(typeof(LevelData));
             ser.Serialize(stream, levelData);
-            serializedData = stream.ToArray();
+            return stream.ToArray();
         }
-
-        return serializedData;
     }
     /// <summary>
     /// Throws if the bytes are not a LevelData XML document.

@@ -238,9 +238,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public int getLevel()
     {
-        int tempLevel = 0;
-        tempLevel = PlayerPrefs.GetInt(LEVEL_DATA_TAG, 1);
-        return tempLevel;
+        return PlayerPrefs.GetInt(LEVEL_DATA_TAG, 1);
     }
     
     public void unlockNextLevel()
@@ -297,9 +295,7 @@ public class GameManager : MonoBehaviour
     //coins methods
     public int getCoins()
     {
-        int tempCoins = 0;
-        tempCoins = PlayerPrefs.GetInt(COINS_DATA_TAG, 0);
-        return tempCoins;
+        return PlayerPrefs.GetInt(COINS_DATA_TAG, 0);
     }
     public void saveCoins(int coins)
     {
@@ -419,9 +415,7 @@ public class GameManager : MonoBehaviour
 
     public int getAdinkraNum()
     {
-        int tempAdinkraNum = 0;
-        tempAdinkraNum = PlayerPrefs.GetInt(ADINKRA_NUM_UNLOCKED_TAG, 0);
-        return tempAdinkraNum;
+        return PlayerPrefs.GetInt(ADINKRA_NUM_UNLOCKED_TAG, 0);
     }
 
     public void saveAdinkraCards(int adinkraAmounts)
@@ -460,9 +454,7 @@ public class GameManager : MonoBehaviour
 
     public int getTourismNum()
     {
-        int tourismNUm = 0;
-        tourismNUm = PlayerPrefs.GetInt(TOURISM_NUM_UNLOCKED_TAG, 0);
-        return tourismNUm;
+        return PlayerPrefs.GetInt(TOURISM_NUM_UNLOCKED_TAG, 0);
     }
 
     public void saveTourismCards(int tourismNum)

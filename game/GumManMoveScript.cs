@@ -27,7 +27,7 @@ public class GumManMoveScript : MonoBehaviour
 
         for (int i = 0; i < pathNodes.Length; i++)
         {
-            path[i] = (pathNodes[i].position);
+            path[i] = pathNodes[i].position;
         }
 
     }
@@ -49,22 +49,22 @@ public class GumManMoveScript : MonoBehaviour
         // With a single node, the walker heads straight for it.
         if(path.Length == 1)
         {
-            targetPos = (Vector3)path[0];
+            targetPos = path[0];
         }
         else
         {
             Vector3 end = path[path.Length - 1];
 
             // Within stopRadius of the end, velocity is zeroed and no steering is returned.
-            if ((Vector2.Distance(transform.position, (Vector2)end) < stopRadius))
+            if (Vector2.Distance(transform.position, end) < stopRadius)
             {
                 targetPos = end;
                 rb.velocity = Vector2.zero;
-                return (Vector3)Vector2.zero;
+                return Vector3.zero;
             }
 
 
-            targetPos = (Vector3)path[nextNode];
+            targetPos = path[nextNode];
             // The target for this frame is already chosen. The index moves on only once the walker
             // is within stopRadius of that node.
             arrivedAtNode();

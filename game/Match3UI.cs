@@ -50,7 +50,7 @@ public class Match3UI : MonoBehaviour
     {
         score += addScore;
         scoreText.text = score.ToString() + "/" + requiredScore.ToString();
-        scoreImage.fillAmount = (float)score / (float)requiredScore;
+        scoreImage.fillAmount = (float)score / requiredScore;
 
         if(score >= requiredScore && score - addScore < requiredScore)
         {

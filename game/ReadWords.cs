@@ -39,8 +39,7 @@ public class ReadWords : MonoBehaviour
         audiosource = gameobject.AddComponent<AudioSource>();
         totalWords = spellingWords.Length;
         playedWords = new ArrayList();
-        int num = numbergen();
-        Spell(num);
+        Spell(numbergen());
 
 
     }
@@ -51,9 +50,7 @@ public class ReadWords : MonoBehaviour
     public int numbergen()
     {
         System.Random r = new System.Random();
-        int y;
-        y = r.Next(0, totalWords - 1);
-        return y;
+        return r.Next(0, totalWords - 1);
     }
 
     /// <summary>

@@ -26,7 +26,7 @@ public class Scorer : ManagerMonoBehaviour
 
 		// The picture fills in proportion to the score, so 30 of 100 gives 0.3. winScore must be
 		// above zero.
-		mrRobotImage.fillAmount = (float)currentScore / (float)winScore;
+		mrRobotImage.fillAmount = (float)currentScore / winScore;
 
 		// Because the check is >=, overshooting the target still wins.
 		if (currentScore >= winScore)

@@ -78,7 +78,7 @@ public class Spawnable
         Debug.Log("Spawned");
         // spawnObjects and spawnPoints must both be non-empty. The integer Random.Range excludes
         // its maximum, so every index is valid.
-        currentSpawnedObject = GameObject.Instantiate(spawnObjects[Random.Range(0, spawnObjects.Length)]) as GameObject;
+        currentSpawnedObject = GameObject.Instantiate(spawnObjects[Random.Range(0, spawnObjects.Length)]);
 
         Transform t = spawnPoints[Random.Range(0, spawnPoints.Length)];
         currentSpawnedObject.transform.position = t.position;

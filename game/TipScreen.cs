@@ -114,7 +114,6 @@ public class TipScreen : MonoBehaviour
     IEnumerator sayText(string message)
     {
         int currentPosition = 0;
-        string Message = string.Empty;
 
         while (true)
         {

@@ -38,15 +38,9 @@ public class Vector2Helpers {
 	/// Same value as the distance between the points; argument order does not matter.
 	/// </summary>
 	public static float returnVectorMagnitude(Vector2 firstTouch, Vector2 SecondTouch){
-		float result = 1f;
+		Vector2 difference = firstTouch - SecondTouch;
 
-		Vector2 tempVertor;
-
-		tempVertor = firstTouch - SecondTouch;
-
-		result = Mathf.Sqrt (tempVertor.x * tempVertor.x + tempVertor.y * tempVertor.y);
-
-		return result;
+		return Mathf.Sqrt (difference.x * difference.x + difference.y * difference.y);
 	}
 
 

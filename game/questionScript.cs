@@ -56,7 +56,6 @@ public class questionScript : MonoBehaviour
 
     public void popupButtons(bool state)
     {
-        bool opposite_state = true;
         Debug.Log("POPUP btn CALLED");
         if (state == false)
         {
@@ -64,7 +63,7 @@ public class questionScript : MonoBehaviour
             Debug.Log("popup Btn false");
             playMatch3.SetActive(false);
         }
-        else if (state == opposite_state)
+        else if (state)
         {
             Debug.Log("popup Btn true");          
             science.SetActive(true);          
