@@ -16,7 +16,7 @@ public class CanvasGroupFadeOvertime : MonoBehaviour
     IEnumerator FadeOut()
     {
         float updateRate = 0.02f;
-        while(1 == 1)
+        while(true)
         {
             if(canvasGroup.alpha > 0)
             {
