@@ -126,12 +126,12 @@ public class GameData : MonoBehaviour
     /// <summary>
     /// Throws if the bytes are not a LevelData XML document.
     /// </summary>
-    public LevelData readBytesData(byte[] serilizedBytes)
+    public LevelData readBytesData(byte[] serializedBytes)
     {
         XmlSerializer ser = new XmlSerializer(typeof(LevelData));
         // With DTDs prohibited and no resolver, the reader neither expands entities nor fetches
         // external resources.
-        using (MemoryStream stream = new MemoryStream(serilizedBytes))
+        using (MemoryStream stream = new MemoryStream(serializedBytes))
         using (XmlReader reader = XmlReader.Create(stream, new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }))
         {
            return (LevelData) ser.Deserialize(reader);

@@ -22,7 +22,7 @@ public class StoryNarrator : MonoBehaviour
 
 	public string text = string.Empty;
 
-	private Message currentMesage;
+	private Message currentMessage;
 	private int currentPosition = 0;
 
 	private int storyIterator = 0;
@@ -40,15 +40,15 @@ public class StoryNarrator : MonoBehaviour
 		StopAllCoroutines();
 		messageText.text = string.Empty;
 		// storyIterator must be below messageList.Count, so an empty list throws here.
-		currentMesage = messageList[storyIterator];
-		if (currentMesage.storyImage != null)
+		currentMessage = messageList[storyIterator];
+		if (currentMessage.storyImage != null)
 		{
-			messageImage.sprite = currentMesage.storyImage;
+			messageImage.sprite = currentMessage.storyImage;
 			StartCoroutine(fadeCanvasInOut(canvasGroup, 0.75f));
 		}
-		text = currentMesage.message;
+		text = currentMessage.message;
 
-		messageText.color = currentMesage.textColor;
+		messageText.color = currentMessage.textColor;
 		StartCoroutine(introStoryRoutine(text));
 	}
 
@@ -65,7 +65,7 @@ public class StoryNarrator : MonoBehaviour
 
 				// An empty message types nothing and only waits its waitTime before the next one; an
 				// empty last message ends the story as a typed one does below.
-				yield return new WaitForSeconds(currentMesage.waitTime);
+				yield return new WaitForSeconds(currentMessage.waitTime);
 
 				readMessage();
 			}
@@ -106,7 +106,7 @@ public class StoryNarrator : MonoBehaviour
 				currentPosition = 0;
 				storyIterator += 1;
 
-				yield return new WaitForSeconds(currentMesage.waitTime);
+				yield return new WaitForSeconds(currentMessage.waitTime);
 				// storyIterator is now past the last message, so fade out and hand over to the
 				// splash instead of reading on.
 				if (storyIterator >= messageList.Count)

@@ -195,8 +195,8 @@ public class knowingGhana : MonoBehaviour
         // top edge in place.
         TextGenerator textGen = new TextGenerator();
         TextGenerationSettings generationSettings = passage.GetGenerationSettings(scrollBar.sizeDelta);
-        float hight = textGen.GetPreferredHeight(passage.text, generationSettings);
-        scrollBar.localPosition = new Vector2(posX, (hight / 2) * -1);
+        float height = textGen.GetPreferredHeight(passage.text, generationSettings);
+        scrollBar.localPosition = new Vector2(posX, (height / 2) * -1);
     }
 
 

@@ -191,8 +191,8 @@ public class passageScript : MonoBehaviour
     {
         TextGenerator textGen = new TextGenerator();
         TextGenerationSettings generationSettings = passage.GetGenerationSettings(scrollBar.sizeDelta);
-        float hight = textGen.GetPreferredHeight(passage.text, generationSettings);
-        scrollBar.localPosition = new Vector2(posX, hight / 2 * -1);
+        float height = textGen.GetPreferredHeight(passage.text, generationSettings);
+        scrollBar.localPosition = new Vector2(posX, height / 2 * -1);
     }
 
     public void getCoins()
