@@ -78,7 +78,7 @@ public class ReadWords : MonoBehaviour
         prepare();
 
         currentWord = wordItem;
-        currentWordItem = spellingWords[currentWord].ToString();
+        currentWordItem = spellingWords[currentWord];
 
         Debug.Log("Spell " + currentWordItem + " of index " + currentWord);
 

@@ -115,7 +115,6 @@ public class StoryNarrator : MonoBehaviour
 
 					CanvasGroup alphaGroup = gameObject.GetComponent<CanvasGroup>();
 
-					float updateTime = 0.015f;
 					float fadeTime = 1f;
 
 					for (; ; )
